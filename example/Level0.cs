@@ -13,6 +13,8 @@ public static class Level0 {
 		Engine.Load(0);
 	}
 
+	/// <summary>Items spawn at y 6 and leave 14 units lower. The bat (radius 0.4) sits at y -3 and items (0.3) pass 0.2 or
+	/// 0 from it on its side, 1.2 or more from it as it crosses the middle; the spawner (0.5) touches each item it spawns.</summary>
 	static void Build() {
 		var game = Make("GameManger", "GameManger", 0, 0, 0);
 		var gm = Wire<GameManger>(game);
