@@ -21,7 +21,7 @@ public class Scroll : MonoBehaviour
 		}
 		transform.position -= transform.up * speed * Time.deltaTime;
 		if(transform.position.y<=-16) {
-			transform.position = new Vector3(transform.position.x,16,transform.position.z);
+			transform.position = new Vector3(transform.position.x,transform.position.y+32,transform.position.z);
 		}
 	}
 }

@@ -109,7 +109,7 @@ public class GameTests {
 		Assert.Equal(y - Gm.speed_bat, tile.position.y, 0.01f);
 		tile.position = new Vector3(0, -15.9f, 0);
 		Frames(1);
-		Assert.Equal(16.0f, tile.position.y);
+		Assert.Equal(-15.9f - Gm.speed_bat * Frame + 32, tile.position.y, 0.001f);
 	}
 
 	[Fact]
