@@ -24,12 +24,12 @@ public static class Level0 {
 		gm.m_MainCamera = game.AddComponent<Camera>();
 		Make("Curtain", "GroundColor", 0, 0, 0).AddComponent<GUITexture>();
 
-		var spawner = Make("pordacingPoint", "Untagged", 2.6f, 6, 0.5f);
+		var spawner = Make("ProducingPoint", "Untagged", 2.6f, 6, 0.5f);
 		var sound = Wire<SoundControler>(spawner);
 		sound.treeSound = spawner.AddComponent<AudioSource>();
 		sound.skeeterSound = spawner.AddComponent<AudioSource>();
 		sound.spiderSound = spawner.AddComponent<AudioSource>();
-		var point = spawner.AddComponent<pordacingPoint>();
+		var point = spawner.AddComponent<ProducingPoint>();
 		point.m_Food = Prefab<Food>("Food");
 		point.m_Spider = Prefab<Spider>("Spider");
 		point.m_TreeLeft = Prefab<Tree>("Tree");

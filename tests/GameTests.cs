@@ -11,13 +11,13 @@ public class GameTests {
 	static Movement Bat => GameObject.FindGameObjectWithTag("Sphere").GetComponent<Movement>();
 	static GameManger Gm => GameObject.FindGameObjectWithTag("GameManger").GetComponent<GameManger>();
 	static float Alpha => GameObject.FindGameObjectWithTag("GroundColor").GetComponent<GUITexture>().color.a;
-	static GameObject Spawner => Engine.scene.Find(g => g.GetComponent<pordacingPoint>() != null);
+	static GameObject Spawner => Engine.scene.Find(g => g.GetComponent<ProducingPoint>() != null);
 
 	/// <summary>Loads level 0 with the spawner's random items held back unless asked for.</summary>
-	static pordacingPoint Load(bool spawning = false) {
+	static ProducingPoint Load(bool spawning = false) {
 		Time.timeScale = 1.0f;
 		Level0.Load();
-		var point = Spawner.GetComponent<pordacingPoint>();
+		var point = Spawner.GetComponent<ProducingPoint>();
 		if(!spawning) {
 			point.m_FoodRate = point.m_SpiderRate = point.m_TreeRate = 1e9f;
 		}
@@ -58,7 +58,7 @@ public class GameTests {
 		}
 	}
 
-	static void HitTree(pordacingPoint point) {
+	static void HitTree(ProducingPoint point) {
 		Place(point.m_TreeLeft, Bat.transform.position.x, Bat.transform.position.y);
 		Frames(1);
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class pordacingPoint : MonoBehaviour {
+public class ProducingPoint : MonoBehaviour {
 	private int rand_range_1 = 0;
 	private int rand_range_2 = 9;
 	private Food food;
