@@ -1,17 +1,17 @@
 using UnityEngine;
 
 public class ProducingPoint : MonoBehaviour {
-	private int rand_range_1 = 0;
-	private int rand_range_2 = 9;
+	private int randomMin = 0;
+	private int randomMax = 9;
 	private Food food;
 	private Tree tree;
 	public Transform m_TreeLeft;
 	public Transform m_TreeRight;
 	public Transform m_Spider;
 	public Transform m_Food;
-	private float t_r=0.0f;
-	private float f_r=0.0f;
-	private float s_r=0.0f;
+	private float baseTreeRate=0.0f;
+	private float baseFoodRate=0.0f;
+	private float baseSpiderRate=0.0f;
 	public float m_SpiderRate=12f;
 	public float m_FoodRate = 1f;
 	public float m_TreeRate = 3.5f;
@@ -20,9 +20,9 @@ public class ProducingPoint : MonoBehaviour {
 	/// them.
 	/// </summary>
 	void Start () {
-		t_r = m_TreeRate;
-		s_r = m_SpiderRate;
-		f_r = m_FoodRate;
+		baseTreeRate = m_TreeRate;
+		baseSpiderRate = m_SpiderRate;
+		baseFoodRate = m_FoodRate;
 	}
 	
 	void Update () {
@@ -32,9 +32,9 @@ public class ProducingPoint : MonoBehaviour {
 		// Integer Range excludes the upper bound, giving 0 to 8; one draw per frame is shared by
 		// all three spawners, so food and spiders use even values and trees odd ones, and a tree
 		// never spawns in the same frame as food or a spider.
-		float random = Random.Range(rand_range_1, rand_range_2);
+		float random = Random.Range(randomMin, randomMax);
 		if(m_FoodRate<=0) {
-			m_FoodRate = Random.Range(f_r-1, f_r+1);
+			m_FoodRate = Random.Range(baseFoodRate-1, baseFoodRate+1);
 			if(random % 2 == 0) {
 				// Each spawn flips the spawner to the other side, and the item is nudged 0.2
 				// toward the centre.
@@ -47,7 +47,7 @@ public class ProducingPoint : MonoBehaviour {
 			}
 		}
 		if(m_SpiderRate<=0) {
-			m_SpiderRate = Random.Range(s_r-1, s_r+1);
+			m_SpiderRate = Random.Range(baseSpiderRate-1, baseSpiderRate+1);
 			if(random % 2 == 0) {
 				transform.position = new Vector3(-transform.position.x,transform.position.y,transform.position.z);
 				if(transform.position.x>0) {
@@ -59,7 +59,7 @@ public class ProducingPoint : MonoBehaviour {
 		
 		}
 		if(m_TreeRate<=0) {
-			m_TreeRate = Random.Range(t_r-1, t_r+1);
+			m_TreeRate = Random.Range(baseTreeRate-1, baseTreeRate+1);
 			if(random % 2 != 0) {
 				transform.position = new Vector3(-transform.position.x,transform.position.y,transform.position.z);
 				
