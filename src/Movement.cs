@@ -3,7 +3,7 @@ using UnityEngine;
 public class Movement : MonoBehaviour {
 	private bool isMove =false;
 	Transform tr;
-	private int Right= 0;
+	private int swipeDirection= 0;
 	private static float StartPosition = 0.0f;
 	private static float EndPosition = 0.0f;
 	public AudioClip gamut1;
@@ -30,7 +30,7 @@ public class Movement : MonoBehaviour {
 	public bool isSlowDown = false;
 	public int eatSound = 0;
 	private float speedX = 1.4f;
-	private int isRight = -1;
+	private int moveDirection = -1;
 	private bool isRelease = true;
 	public static string KEY_BEST_SCORE = "KEY_BEST_SCORE";
 	// Use this for initialization
@@ -72,27 +72,27 @@ public class Movement : MonoBehaviour {
 
 			if(Mathf.Abs (StartPosition-EndPosition)<=40)
 			{
-				Right = 0;  //判定静止不动
+				swipeDirection = 0;  //判定静止不动
 			}
 			else 
 			{
 				if(StartPosition>EndPosition)
 				{
-					Right = 2; //判定向左滑动
+					swipeDirection = 2; //判定向左滑动
 				}
 				 if(StartPosition<EndPosition)
 				{
-					Right = 1; //判定向右滑动
+					swipeDirection = 1; //判定向右滑动
 				}
 			}
 
-			if(Right == 1)
+			if(swipeDirection == 1)
 			{
 				// The bat must be on the left to move right, so a swipe toward the current side
 				// does nothing.
 				if(this.transform.position.x<0&& isRelease &&Time.deltaTime!=0)
 				{
-					isRight=-isRight;
+					moveDirection=-moveDirection;
 					isMove=true;
 				}
 				else
@@ -100,11 +100,11 @@ public class Movement : MonoBehaviour {
 					isMove=false ;
 				}
 			}
-			else if(Right == 2)
+			else if(swipeDirection == 2)
 			{
 				if(this.transform.position.x>0&& isRelease &&Time.deltaTime!=0)
 				{
-					isRight=-isRight;
+					moveDirection=-moveDirection;
 					isMove=true;
 				}
 				else
@@ -127,11 +127,11 @@ public class Movement : MonoBehaviour {
 			{
 				// Steps 1.4 units per frame regardless of frame time, overshooting the 2.6 edge
 				// and then snapping back onto it.
-				tr.position = speedX * tr.right * isRight + tr.position; 
+				tr.position = speedX * tr.right * moveDirection + tr.position; 
 			}
 			else if(tr.position.x<-2.6||tr.position.x>2.6)
 			{
-				tr.position= new Vector3(2.6f*isRight,tr.position.y,tr.position.z);
+				tr.position= new Vector3(2.6f*moveDirection,tr.position.y,tr.position.z);
 				isMove=false ;
 			}
 		}
