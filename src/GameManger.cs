@@ -68,8 +68,7 @@ public class GameManger : MonoBehaviour
 		
 		Instance = this;
 		Time.timeScale = 1.0f;
-		GameObject mColor = GameObject.FindGameObjectWithTag ("GroundColor");
-		m_Curtain = mColor.GetComponent<GUITexture> ();
+		m_Curtain = GameObject.FindGameObjectWithTag ("GroundColor").GetComponent<GUITexture> ();
 		m_Curtain.color = new Color (255, 255, 255,alpha);
 	}
 

@@ -59,14 +59,12 @@ public class Movement : MonoBehaviour {
 			m_WingSound.Stop ();
 			if(Input.GetMouseButtonDown(0))
 			{ 
-				Vector3 mousePositionDown= Input.mousePosition;  
-				StartPosition = mousePositionDown.x;
+				StartPosition = Input.mousePosition.x;
 				isRelease = false;
 			}
 			if(Input.GetMouseButtonUp(0))
 			{
-				Vector3 mousePositionUp= Input.mousePosition; 
-				EndPosition = mousePositionUp.x;
+				EndPosition = Input.mousePosition.x;
 				isRelease = true;
 			}
 
